@@ -81,8 +81,8 @@ web.Map("{**path}", async (HttpContext ctx) =>
                     if (rec[p.Key] != null) rec[p.Key]["value"] = p.Value["value"]?.DeepClone();
                 string revision = (int.Parse(rec["$revision"]["value"].ToString()) + 1).ToString();
                 rec["$revision"]["value"] = revision;
-                rec["更新日時"]["value"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                rec["更新者"]["value"] = new JsonObject { ["code"] = (string)user["code"], ["name"] = (string)user["name"] };
+                rec["更新日時"]["value"] = Now();
+                rec["更新者"]["value"] = Who();
                 return Results.Json(new JsonObject { ["revision"] = revision });
             default:
                 return Error(404, "CB_NO01", "指定したAPIが見つかりません。");
@@ -91,6 +91,10 @@ web.Map("{**path}", async (HttpContext ctx) =>
 });
 web.Run();
 
+// The signed-in user as CREATOR/MODIFIER hold it, and the time as CREATED_TIME/UPDATED_TIME hold it.
+JsonObject Who() => new JsonObject { ["code"] = (string)user["code"], ["name"] = (string)user["name"] };
+string Now() => DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
+
 IResult Error(int status, string code, string message) =>
     Results.Json(new JsonObject { ["code"] = code, ["id"] = Guid.NewGuid().ToString("N"), ["message"] = message }, statusCode: status);
 
@@ -98,7 +102,6 @@ IResult Error(int status, string code, string message) =>
 JsonObject Add(App app, JsonObject values)
 {
     string id = (app.Records.Count + 1).ToString();
-    string now = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ");
     var rec = new JsonObject
     {
         ["$id"] = new JsonObject { ["type"] = "__ID__", ["value"] = id },
@@ -113,8 +116,8 @@ JsonObject Add(App app, JsonObject values)
             ["value"] = type switch
             {
                 "RECORD_NUMBER" => id,
-                "CREATOR" or "MODIFIER" => new JsonObject { ["code"] = (string)user["code"], ["name"] = (string)user["name"] },
-                "CREATED_TIME" or "UPDATED_TIME" => now,
+                "CREATOR" or "MODIFIER" => Who(),
+                "CREATED_TIME" or "UPDATED_TIME" => Now(),
                 "FILE" => values[f.Key]?.DeepClone() ?? new JsonArray(),
                 _ => values[f.Key]?.DeepClone() ?? "",
             },

@@ -102,6 +102,7 @@ IResult Error(int status, string code, string message) =>
 JsonObject Add(App app, JsonObject values)
 {
     string id = (app.Records.Count + 1).ToString();
+    string now = Now();
     var rec = new JsonObject
     {
         ["$id"] = new JsonObject { ["type"] = "__ID__", ["value"] = id },
@@ -117,7 +118,7 @@ JsonObject Add(App app, JsonObject values)
             {
                 "RECORD_NUMBER" => id,
                 "CREATOR" or "MODIFIER" => Who(),
-                "CREATED_TIME" or "UPDATED_TIME" => Now(),
+                "CREATED_TIME" or "UPDATED_TIME" => now,
                 "FILE" => values[f.Key]?.DeepClone() ?? new JsonArray(),
                 _ => values[f.Key]?.DeepClone() ?? "",
             },

@@ -144,6 +144,7 @@ namespace kintone_sql_editor
             // Blocking on Result makes this call synchronous; the body is parsed as JSON for error
             // responses too, so callers must check for "message" or "errors" themselves.
             string respBody = response.Result.Content.ReadAsStringAsync().Result;
+            client.Dispose();
             JObject ret = JObject.Parse(respBody);
 
             logger.Debug(response.Result.StatusCode);
@@ -154,7 +155,7 @@ namespace kintone_sql_editor
 
 
         //レコードの追加orゲット
-        public void upsertData(JObject obj, string keyField) 
+        public JObject upsertData(JObject obj, string keyField) 
         {
             // Adding is tried first; a key clash makes the API answer with "errors", and only then
             // does the update path run.
@@ -165,7 +166,7 @@ namespace kintone_sql_editor
             //無事追加できれば終了
             if (!ret1.ContainsKey("errors"))
             {
-                return;
+                return ret1;
             }
 
             /*********ここから下は重複しているキーがあった場合の処理***************/ 
@@ -195,14 +196,18 @@ namespace kintone_sql_editor
 
             System.Diagnostics.Debug.WriteLine("キーが重複しているのでupdateします");
             System.Diagnostics.Debug.WriteLine(ret2);
+
+            return ret2;
         }
 
         //レコードの更新
-        public void updateData(JObject obj)
+        public JObject updateData(JObject obj)
         {
             JObject ret = recOperation("record.json", "put", obj);
 
             System.Diagnostics.Debug.WriteLine(ret);
+
+            return ret;
         }
 
     }

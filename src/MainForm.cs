@@ -45,7 +45,12 @@ namespace kintone_sql_editor
         //追加・更新：キーが重複すれば更新する
         private void btnUpsert_Click(object sender, EventArgs e)
         {
-            CreateKintone().upsertData(JObject.Parse(txtRecordJson.Text), txtKeyField.Text);
+            JObject ret = CreateKintone().upsertData(JObject.Parse(txtRecordJson.Text), txtKeyField.Text);
+            if (ret.ContainsKey("message"))
+            {
+                MessageBox.Show("追加・更新できませんでした。\n" + ret["message"], "エラー");
+                return;
+            }
 
             lblStatus.Text = "追加・更新を送信しました";
         }
@@ -53,7 +58,12 @@ namespace kintone_sql_editor
         //更新
         private void btnUpdate_Click(object sender, EventArgs e)
         {
-            CreateKintone().updateData(JObject.Parse(txtRecordJson.Text));
+            JObject ret = CreateKintone().updateData(JObject.Parse(txtRecordJson.Text));
+            if (ret.ContainsKey("message"))
+            {
+                MessageBox.Show("更新できませんでした。\n" + ret["message"], "エラー");
+                return;
+            }
 
             lblStatus.Text = "更新を送信しました";
         }

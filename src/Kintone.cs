@@ -64,7 +64,7 @@ namespace kintone_sql_editor
 
             do {
                 string q = String.Format("limit {0} offset {1}",limit, offset);
-                string p = String.Format("records.json?app={0}&totalCount=true&query={1}", app_id, q); ;
+                string p = String.Format("records.json?app={0}&totalCount=true&query={1}", app_id, q);
                 JObject result = recOperation(p, "get", null);
 
                 // totalCount is re-read from every page, so the loop ends once offset passes the

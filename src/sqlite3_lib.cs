@@ -58,7 +58,7 @@ namespace kintone_sql_editor
                 sql += ")";
 
                 command = new SQLiteCommand(sql, conn);
-                var count = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             finally
             {
@@ -220,7 +220,7 @@ namespace kintone_sql_editor
                 command = new SQLiteCommand(sql, conn);
                 command.Parameters.AddRange(parameters.ToArray());
 
-                var count = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
 
             }
 

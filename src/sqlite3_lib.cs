@@ -119,7 +119,7 @@ namespace kintone_sql_editor
         /// </summary>
         /// <param name="dt"></param>
         /// <returns></returns>
-        private String convDatatiemJP(String dt)
+        private String convDatetimeJP(String dt)
         {
             // Parses the UTC string and formats it in the machine's local zone; on a Japan-time
             // machine "2022-04-13T01:05:00Z" becomes "2022-04-13 10:05:00".
@@ -175,7 +175,7 @@ namespace kintone_sql_editor
 
                         if (type == "DATETIME" || type == "CREATED_TIME" || type == "UPDATED_TIME")
                         {
-                            _value = convDatatiemJP((string)rows[code]);
+                            _value = convDatetimeJP((string)rows[code]);
                         }
                         else if (type == "MODIFIER" || type == "CREATOR")
                         {

@@ -98,7 +98,7 @@ namespace kintone_sql_editor
             {
                 // Password authentication sends the Base64 "user:password" value as given; it is
                 // not encoded here.
-                client.DefaultRequestHeaders.Add("X-Cybozu-Authorization", user_pw64);//user:pw6464
+                client.DefaultRequestHeaders.Add("X-Cybozu-Authorization", user_pw64);//user:pw64
                 logger.Debug("パスワード認証");
             }
             else
